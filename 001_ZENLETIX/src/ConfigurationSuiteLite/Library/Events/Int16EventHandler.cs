@@ -1,0 +1,11 @@
+namespace ZENLETIX.ConfigurationSuiteLite.Library.Events
+{
+    using global::System;
+
+    /// <summary>
+    /// Represents the method that handles an event that has an Int16EventArgs. 
+    /// </summary>
+    /// <param name="args">The event data.</param>
+    /// <param name="sender">The source of the event.</param>
+    public delegate void Int16EventHandler(object sender, Int16EventArgs args);
+}
