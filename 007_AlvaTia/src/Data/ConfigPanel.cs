@@ -1,5 +1,5 @@
 using System;
-using AlvaTia.CrestronToolBoxUtil.ToolBoxComm;
+using static AlvaTia.CrestronToolBoxUtil.ToolBoxComm;
 
 namespace AlvaTia.Data
 {

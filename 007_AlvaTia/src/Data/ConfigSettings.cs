@@ -1,4 +1,4 @@
-using AlvaTia.CrestronToolBoxUtil.ToolBoxComm;
+using static AlvaTia.CrestronToolBoxUtil.ToolBoxComm;
 
 namespace AlvaTia.Data
 {
