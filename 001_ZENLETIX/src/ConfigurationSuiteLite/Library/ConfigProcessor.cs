@@ -264,6 +264,7 @@ namespace ZENLETIX.ConfigurationSuiteLite.Library
             // Order matters here. Components are sorted by Position, the template is built from
             // their current states, values from the file are applied over them, and the result is
             // saved. Only then is the web page started.
+            processBusy(true);
             myComponents = Registrar.GetMyComponents(this);
 
             // Sort them based on their Position property.
@@ -290,7 +291,9 @@ namespace ZENLETIX.ConfigurationSuiteLite.Library
             SaveConfig();
             InitWebConfig();
 
-            processInitialized(!(Config == null));
+            processBusy(false);
+            Ready = !(Config == null);
+            processInitialized(Ready);
             Trace("IProcess.RegistrationFinished: {0}", myComponents.Count);
         }
 
