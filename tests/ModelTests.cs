@@ -1,5 +1,7 @@
 using AlvaTia.Data;
 using AlvaTia.Json;
+using System.Linq;
+using static AlvaTia.CrestronToolBoxUtil.ToolBoxComm;
 using Newtonsoft.Json;
 using Xunit;
 
@@ -48,7 +50,11 @@ namespace ZENLETIX.Tests
             var category = new ConfigCategory(0) { Description = "Room" };
             category.ItemList.Add(new ConfigIntegerRangeItem(0) { Description = "Count", DefaultValue = 4, Value = 9 });
             category.ItemList.Add(new ConfigStringItem(0) { Description = "Name", Value = "Lobby", IsPassword = true });
+            var address = new ConfigIPAddressItem(0) { DefaultValue = new IPAddressValue { IPAddress = "127.0.0.1", IPPort = 23 } };
+            category.ItemList.Add(address);
             template.CategoryList.Add(category);
+            template.Programs.Settings.Add(new ConfigSettingsVC4DeviceMapping(0) { ProgramSlot = ProgramSlots.Program02 });
+            template.Programs.Settings.Add(new ConfigSettingsTimeZone(0) { ProgramSlot = ProgramSlots.Program03 });
             template.IncrementVersion();
             template.Publish();
             Assert.Equal(1, template.PublishedVersion);
@@ -60,6 +66,10 @@ namespace ZENLETIX.Tests
             var name = (ConfigStringItem)copy.CategoryList[0].ItemList[1];
             Assert.True(name.IsPassword);
             Assert.Null(name.Value);
+            var addressCopy = (ConfigIPAddressItem)copy.CategoryList[0].ItemList[2];
+            addressCopy.DefaultValue.IPPort = 80;
+            Assert.Equal(new object[] { "127.0.0.1", (ushort)23 }, new object[] { addressCopy.DefaultValue.IPAddress, address.DefaultValue.IPPort });
+            Assert.Equal(new[] { ProgramSlots.Program02, ProgramSlots.Program03 }, copy.Programs.Settings.Select(s => s.ProgramSlot));
 
             Assert.Equal("North101", new ConfigProject { BuildingName = "North", RoomName = "101" }.GetVC4ProgramInstanceName());
         }

@@ -91,7 +91,8 @@ namespace AlvaTia.Data
 
             ret.Description = this.Description;            
             // We don't copy the Value, that will have been set in a previous project
-            ret.DefaultValue = this.DefaultValue;
+            ret.DefaultValue.IPAddress = this.DefaultValue.IPAddress;
+            ret.DefaultValue.IPPort = this.DefaultValue.IPPort;
             return ret;        
         }
 
@@ -127,6 +128,7 @@ namespace AlvaTia.Data
             ConfigSettingsTimeserver ret = new ConfigSettingsTimeserver(0);
             // We don't copy the Value, that may have been set in a previous project
             ret.Description = this.Description;
+            ret.ProgramSlot = this.ProgramSlot;
             ret.DefaultValue = this.DefaultValue;
             return ret;
         }
@@ -161,8 +163,9 @@ namespace AlvaTia.Data
             ConfigListItem ret = new ConfigListItem(0);
             // We don't copy the Value, that may have been set in a previous project
             ret.Description = Description;
-            ret.Items = Items;
-            ret.DefaultValue = DefaultValue;
+            ret.Items = new List<string>(Items);
+            ret.DefaultValue.Value = DefaultValue.Value;
+            ret.DefaultValue.Index = DefaultValue.Index;
             return ret;
         }
 

@@ -42,6 +42,7 @@ namespace AlvaTia.Data
             ConfigSettingsTimeZone ret = new ConfigSettingsTimeZone(0);
 
             ret.Description = this.Description;
+            ret.ProgramSlot = this.ProgramSlot;
             ret.DefaultValue = this.DefaultValue;
 
             return ret;

@@ -21,6 +21,7 @@ namespace AlvaTia.Data
         {
             ConfigSettingsVC4DeviceMapping newObj = new ConfigSettingsVC4DeviceMapping(0);
             newObj.Description = this.Description;
+            newObj.ProgramSlot = this.ProgramSlot;
             newObj.MACAddress = this.MACAddress;
             newObj.ProgramIPID = this.ProgramIPID;
             newObj.DeviceIPID = this.DeviceIPID;
@@ -31,7 +32,7 @@ namespace AlvaTia.Data
         {
             if (this.MACAddress.Equals("00:00:00:00:00:00"))
                 return false;
-            Match m = Regex.Match(this.MACAddress, "([0-9A-Fa-f]{2}[:-]){5}([0-9A-Fa-f]{2}){1}");
+            Match m = Regex.Match(this.MACAddress, "^([0-9A-Fa-f]{2}[:-]){5}([0-9A-Fa-f]{2}){1}$");
             return m.Success;
         }
     }

@@ -15,6 +15,7 @@ namespace AlvaTia.Data
         {
             ConfigSettingsVC4TimeZone newObj = new ConfigSettingsVC4TimeZone(0);
             newObj.Description = this.Description;
+            newObj.ProgramSlot = this.ProgramSlot;
             newObj.DefaultValue = this.DefaultValue;
             return newObj;
         }
