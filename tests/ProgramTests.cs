@@ -187,20 +187,27 @@ namespace ZENLETIX.Tests
             Assert.Equal("admin", (string)granted["Payload"]["username"]);
             Assert.Equal("Incorrect password!", (string)Rig.Post("/access", new { username = "admin", password = "guess" })["ErrorMessage"]);
             Assert.Equal("User does not exist!", (string)Rig.Post("/access", new { username = "guest", password = "secret" })["ErrorMessage"]);
+
+            // With an administrator in the list, only an administrator's username and password change it.
+            var other = new { entries = new[] { new { username = "guest", password = "x", administrator = true } } };
+            Assert.Equal("Access denied!", (string)Rig.Post("/users", other)["ErrorMessage"]);
+            Assert.Equal("admin", (string)JObject.Parse(System.IO.File.ReadAllText(rig.File("User/auth.json")))["entries"][0]["username"]);
+            Assert.True((bool)Rig.Post("/users", new { username = "admin", password = "secret", other.entries })["Success"]);
+            Assert.Equal("guest", (string)JObject.Parse(System.IO.File.ReadAllText(rig.File("User/auth.json")))["entries"][0]["username"]);
         }
 
         [Fact]
-        public void Job14_RefusalsAnswerNothingAndChangeNothing()
+        public void Job14_RefusalsAnswerAnErrorAndChangeNothing()
         {
             int mark = Output.Mark();
-            Assert.Null(Rig.Send(HttpMethod.Post, "/update", ""));
+            Assert.Equal("No Content Found", (string)Rig.Send(HttpMethod.Post, "/update", "")["ErrorMessage"]);
             Assert.Contains("PelraRio.Exception: No Content Found", Output.Since(mark));
-            Assert.Null(Rig.Send(HttpMethod.Put, "/update", "{\"body\":{}}"));
+            Assert.Equal("PUT is not Allowed!", (string)Rig.Send(HttpMethod.Put, "/update", "{\"body\":{}}")["ErrorMessage"]);
             Assert.Contains("PelraRio.Exception: PUT is not Allowed!", Output.Since(mark));
 
             object before = rig.Out("S-2.1", "VALUE");
             bool stored = (bool)Item("flag")["Value"];
-            Assert.Null(Rig.Post("/update", new { Id = "flag", Value = "maybe" }));
+            Assert.False((bool)Rig.Post("/update", new { Id = "flag", Value = "maybe" })["Success"]);
             Assert.Equal(before, rig.Out("S-2.1", "VALUE"));
             Assert.Equal(stored, (bool)Item("flag")["Value"]);
         }

@@ -198,9 +198,10 @@ namespace PelraRio
                             if (args.Context.Request.ContentLength > 0)
                             {
                                 byte[] dataBuffer = new byte[args.Context.Request.ContentLength];
-                                args.Context.Request.InputStream.Read(dataBuffer, 0, dataBuffer.Length);
+                                int length = 0, read;
+                                while (length < dataBuffer.Length && (read = args.Context.Request.InputStream.Read(dataBuffer, length, dataBuffer.Length - length)) > 0) length += read;
 
-                                string body = System.Text.Encoding.Default.GetString(dataBuffer, 0, dataBuffer.Length);
+                                string body = System.Text.Encoding.Default.GetString(dataBuffer, 0, length);
 
                                 Dictionary<string, object> json = JsonConvert.DeserializeObject<Dictionary<string, object>>(body, ConfigDeserializerSettingsFactory.Create());
 
@@ -267,6 +268,14 @@ namespace PelraRio
                                                         args.Context.Response.Write(JsonConvert.SerializeObject(response), true);
                                                     }
                                                 }
+                                                else
+                                                {
+                                                    response.Success = false;
+                                                    response.ErrorMessage = "User does not exist!";
+                                                    response.Payload = null;
+
+                                                    args.Context.Response.Write(JsonConvert.SerializeObject(response), true);
+                                                }
                                             }
                                             else
                                             {
@@ -276,9 +285,16 @@ namespace PelraRio
                                         else if (resourcePath.Contains("users"))
                                         {
                                             AuthUsers users = JsonConvert.DeserializeObject<AuthUsers>(json["body"].ToString());
+                                            // Once the list (held, or else saved in the auth file) has an administrator, the
+                                            // request must carry an administrator's username and password beside the entries.
+                                            AuthUser login = JsonConvert.DeserializeObject<AuthUser>(json["body"].ToString());
+                                            AuthUsers current = authUsers ?? GetAuthFile();
 
                                             if (users != null)
                                             {
+                                                if (current != null && current.entries.Exists(x => x.administrator) && !current.entries.Exists(x => x.administrator && x.username == login.username && x.password == login.password))
+                                                    throw new Exception("Access denied!");
+
                                                 try
                                                 {
                                                     authUsers = users;
@@ -350,6 +366,12 @@ namespace PelraRio
             catch(Exception e)
             {
                 CrestronConsole.PrintLine("PelraRio.Exception: {0}", e.Message);
+
+                response.Success = false;
+                response.ErrorMessage = e.Message;
+                response.Payload = null;
+
+                args.Context.Response.Write(JsonConvert.SerializeObject(response), true);
             }
         }
 
@@ -505,6 +527,7 @@ namespace PelraRio
         public void Dispose()
         {
             root = string.Empty;
+            if (server == null) return;
             server.Routes.Clear();
             server.ReceivedRequestEvent -= new HttpCwsRequestEventHandler(server_ReceivedRequestEvent);
             server.Unregister();
