@@ -27,6 +27,11 @@ namespace Crestron.SimplSharp.CrestronIO
 
     public static class File
     {
+        public static bool Exists(string path)
+        {
+            return System.IO.File.Exists(path);
+        }
+
         public static void Delete(string path)
         {
             System.IO.File.Delete(path);

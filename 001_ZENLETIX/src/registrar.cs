@@ -286,14 +286,18 @@ namespace ZENLETIX {
                     }
 
                     /// <summary>
-                    /// Runs on the timer's thread without taking reglock, so it reads the
-                    /// dictionary while registrations may still change it.
+                    /// Runs on the timer's thread; it copies the processors under reglock and
+                    /// calls them outside it, so registrations may go on meanwhile.
                     /// </summary>
                     private static void OnDebounceTimerElasped(object sender)
                     {
                         if(processors != null)
                         {
-                            foreach(KeyValuePair<UInt16, IProcessor> kvp in processors)                       
+                            reglock.Enter();
+                            List<KeyValuePair<UInt16, IProcessor>> finished = processors.ToList();
+                            reglock.Leave();
+
+                            foreach(KeyValuePair<UInt16, IProcessor> kvp in finished)
                             {
                                 // Each registered processor gets RegistrationFinished once per
                                 // settled burst of registrations.

@@ -182,7 +182,12 @@ namespace ZENLETIX.ConfigurationSuiteLite.Library
                 var text = FileUtil.ReadFile(FilePath);
                 data = JsonConvert.DeserializeObject<ConfigTemplate>(text, ConfigDeserializerSettingsFactory.Create());
             }
-            catch { }
+            catch (Exception e)
+            {
+                // No file is a first start; a file that can't be read or parsed is logged, as the
+                // defaults are then saved over it.
+                if (File.Exists(FilePath)) ErrorLog.Exception("GetFileTemplate", e);
+            }
 
             return data;
         }
