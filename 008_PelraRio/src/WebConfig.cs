@@ -285,13 +285,13 @@ namespace PelraRio
                                         else if (resourcePath.Contains("users"))
                                         {
                                             AuthUsers users = JsonConvert.DeserializeObject<AuthUsers>(json["body"].ToString());
-                                            // Once the list (held, or else saved in the auth file) has an administrator, the
-                                            // request must carry an administrator's username and password beside the entries.
-                                            AuthUser login = JsonConvert.DeserializeObject<AuthUser>(json["body"].ToString());
-                                            AuthUsers current = authUsers ?? GetAuthFile();
 
                                             if (users != null)
                                             {
+                                                // Once the list (held, or else saved in the auth file) has an administrator, the
+                                                // request must carry an administrator's username and password beside the entries.
+                                                AuthUser login = JsonConvert.DeserializeObject<AuthUser>(json["body"].ToString());
+                                                AuthUsers current = authUsers ?? GetAuthFile();
                                                 if (current != null && current.entries.Exists(x => x.administrator) && !current.entries.Exists(x => x.administrator && x.username == login.username && x.password == login.password))
                                                     throw new Exception("Access denied!");
 
