@@ -46,7 +46,6 @@ namespace UserModule_BRARETOR
         /// </summary>
         public void ONSTATEUPDATE(object __sender__, UInt16EventArgs ARGS)
         {
-            BooleanComponent o = (BooleanComponent)__sender__;
             try
             {
                 // Enters an S+ execution context because this runs on the component's thread

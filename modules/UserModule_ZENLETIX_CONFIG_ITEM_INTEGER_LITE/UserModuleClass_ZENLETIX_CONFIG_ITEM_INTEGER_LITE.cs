@@ -21,10 +21,6 @@ namespace UserModule_ZENLETIX_CONFIG_ITEM_INTEGER_LITE
             try
             {
                 
-                // The cast assumes only IntegerComponent raises this event; any other sender
-                // throws InvalidCastException, and the finally block still runs.
-                IntegerComponent __rSender__ = (IntegerComponent)__sender__;
-                
                 // Sets up the execution context for this callback, which comes from the component
                 // rather than from a SIMPL+ event.
                 SplusExecutionContext __context__ = SplusSimplSharpDelegateThreadStartCode();

@@ -40,9 +40,6 @@ namespace UserModule_ZENLETIX_CONFIG_ITEM_IP_ADDRESS_LITE
 
         public void ONSTATEUPDATE(object __sender__, IPAddressEventArgs ARGS)
         {
-            // This local hides the ITEM field. The cast throws if any sender other than an
-            // IPAddressComponent raises this event.
-            IPAddressComponent ITEM = (IPAddressComponent)__sender__;
             try
             {
                 // Sets up the S+ execution context for a callback that arrives on a SIMPL# thread.

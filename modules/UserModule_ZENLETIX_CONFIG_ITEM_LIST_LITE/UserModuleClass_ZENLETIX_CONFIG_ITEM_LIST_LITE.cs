@@ -19,7 +19,6 @@ namespace UserModule_ZENLETIX_CONFIG_ITEM_LIST_LITE
         /// </summary>
         public void ONSTATEUPDATE(object __sender__, ListValueEventArgs ARGS)
         {
-            ListComponent __ccHolder__ = (ListComponent)__sender__;
             try
             {
                 SplusExecutionContext __context__ = SplusSimplSharpDelegateThreadStartCode();

@@ -34,9 +34,6 @@ namespace UserModule_ZENLETIX_CONFIG_ITEM_SIGNED_INTEGER_LITE
         
         public void ONSTATEUPDATE( object __sender__, ZENLETIX.ConfigurationSuiteLite.Library.Events.Int16EventArgs ARGS )
         {
-            // This local hides the field of the same name. The cast throws if the sender is not a
-            // SignedIntegerComponent.
-            ZENLETIX.ConfigurationSuiteLite.Library.Components.SignedIntegerComponent ITEM = (ZENLETIX.ConfigurationSuiteLite.Library.Components.SignedIntegerComponent)__sender__;
             try
             {
                 SplusExecutionContext __context__ = SplusSimplSharpDelegateThreadStartCode();

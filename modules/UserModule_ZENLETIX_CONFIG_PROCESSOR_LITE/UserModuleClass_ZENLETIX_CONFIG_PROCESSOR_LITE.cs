@@ -56,7 +56,6 @@ namespace UserModule_ZENLETIX_CONFIG_PROCESSOR_LITE
         /// </summary>
         public void ONINITIALIZEDUPDATE (object __sender__, UInt16EventArgs ARGS) 
             {
-            ConfigProcessor __sondertemp0 = (ConfigProcessor)__sender__;
             try
             {
                 SplusExecutionContext __context__ = SplusSimplSharpDelegateThreadStartCode();
@@ -76,7 +75,6 @@ namespace UserModule_ZENLETIX_CONFIG_PROCESSOR_LITE
         /// </summary>
         public void ONBUSYUPDATE (object __sender__, UInt16EventArgs ARGS) 
             {
-            ConfigProcessor __sondertemp0 = (ConfigProcessor)__sender__;
             try
             {
                 SplusExecutionContext __context__ = SplusSimplSharpDelegateThreadStartCode();
@@ -97,7 +95,6 @@ namespace UserModule_ZENLETIX_CONFIG_PROCESSOR_LITE
         /// </summary>
         public void ONDEBUGMESSAGE (object __sender__, StringEventArgs ARGS) 
             {
-            ConfigProcessor __sondertemp0 = (ConfigProcessor)__sender__;
             try
             {
                 SplusExecutionContext __context__ = SplusSimplSharpDelegateThreadStartCode();
@@ -122,7 +119,6 @@ namespace UserModule_ZENLETIX_CONFIG_PROCESSOR_LITE
         /// </summary>
         public void ONCATEGORYSUBMITTED (object __sender__, UInt16EventArgs ARGS) 
             {
-            ConfigProcessor __sondertemp0 = (ConfigProcessor)__sender__;
             try
             {
                 SplusExecutionContext __context__ = SplusSimplSharpDelegateThreadStartCode();
