@@ -86,7 +86,7 @@ namespace UserModule_BRARETOR
                 ITEM . SymbolID = GetSymbolInstanceName ( ) ; 
                 // Registers the item with processor number, unique id, category, description,
                 // default state and on/off labels; DEFAULTVALUE is passed as a ushort, not a bool.
-                ITEM . Configure ( (ushort)( PROCESSORID. Value ) , UNIQUEID . ToString ( ) , (ushort)( CATEGORY. Value ) , DESCRIPTION . ToString ( ) , (ushort)( DEFAULTVALUE. Value ) , TRUETEXT . ToString ( ) , FALSETEXT . ToString ( ) ) ; 
+                ITEM . Configure ( PROCESSORID. Value , UNIQUEID . ToString ( ) , CATEGORY. Value , DESCRIPTION . ToString ( ) , DEFAULTVALUE. Value , TRUETEXT . ToString ( ) , FALSETEXT . ToString ( ) ) ; 
                 
                 
                 

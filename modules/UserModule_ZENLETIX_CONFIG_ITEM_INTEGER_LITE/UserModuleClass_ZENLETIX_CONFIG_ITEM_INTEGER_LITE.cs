@@ -53,12 +53,12 @@ namespace UserModule_ZENLETIX_CONFIG_ITEM_INTEGER_LITE
             try { g_criticalSection.Enter(); ITEM . OnStateUpdate  += new ZENLETIX.ConfigurationSuiteLite.Library.Events.UInt16EventHandler ( ONSTATEUPDATE ) ; }
                 finally { g_criticalSection.Leave(); }; 
             __context__.SourceCodeLine = 159;
-            ((Component)ITEM ).SymbolID = (string)  (((object)(GetSymbolInstanceName())).ToString()) ; 
+            ITEM .SymbolID = GetSymbolInstanceName().ToString() ; 
             __context__.SourceCodeLine = 160;
             // Registers the setting with the configuration service; the order of arguments must
             // match Configure's signature, since several are ushort and a swap would still
             // compile.
-            ITEM . Configure (  (ushort) ( PROCESSORID  .Value ) ,  (string) ( ((object)(UNIQUEID )).ToString() ) ,  (ushort) ( CATEGORY  .Value ) ,  (string) ( ((object)(DESCRIPTION )).ToString() ) ,  (ushort) ( DEFAULTVALUE  .Value ) ,  (ushort) ( MINVALUE  .Value ) ,  (ushort) ( MAXVALUE  .Value ) ) ; 
+            ITEM . Configure ( PROCESSORID  .Value , UNIQUEID .ToString() , CATEGORY  .Value , DESCRIPTION .ToString() , DEFAULTVALUE  .Value , MINVALUE  .Value , MAXVALUE  .Value ) ; 
             
             
         }

@@ -80,9 +80,9 @@ namespace UserModule_ZENLETIX_CONFIG_ITEM_IP_ADDRESS_LITE
                 }
 
                 __context__.SourceCodeLine = 153;
-                (ITEM as Component).SymbolID = GetSymbolInstanceName().ToString();
+                ITEM.SymbolID = GetSymbolInstanceName().ToString();
                 __context__.SourceCodeLine = 154;
-                ITEM.Configure(PROCESSORID.Value, UNIQUEID.ToString(), CATEGORY.Value, DESCRIPTION.ToString(), DEFAULTADDRESS.ToString(), (ushort)(DEFAULTPORT  .Value));
+                ITEM.Configure(PROCESSORID.Value, UNIQUEID.ToString(), CATEGORY.Value, DESCRIPTION.ToString(), DEFAULTADDRESS.ToString(), DEFAULTPORT.Value);
 
             }
             catch (Exception e) { ObjectCatchHandler(e); }

@@ -28,7 +28,7 @@ namespace UserModule_ZENLETIX_CONFIG_ITEM_LIST_LITE
                 // wrap.
                 SELECTEDINDEX.Value = (ushort) (ARGS.Index);
                 __context__.SourceCodeLine = 133;
-                ((CrestronString) SELECTEDVALUE ) . UpdateValue ( ARGS.Value  )  ;
+                SELECTEDVALUE . UpdateValue ( ARGS.Value  )  ;
             }
             finally { ObjectFinallyHandler(); }
         } 
@@ -44,7 +44,7 @@ namespace UserModule_ZENLETIX_CONFIG_ITEM_LIST_LITE
                 SplusExecutionContext __context__ = SplusFunctionMainStartCode();
                 
                 ushort X = 0;
-                StringList LIST = (StringList)new StringList();
+                StringList LIST = new StringList();
                 
                 
                 __context__.SourceCodeLine = 151;
@@ -61,7 +61,7 @@ namespace UserModule_ZENLETIX_CONFIG_ITEM_LIST_LITE
                     if ( Functions.TestForTrue  ( ( Functions.Length( LISTITEM [ X ] ))  ) ) 
                         { 
                         __context__.SourceCodeLine = 154;
-                        ((StringList)  LIST ) . Add (  (ushort) ( X ) ,  (string) ( LISTITEM[ X ] .ToString() )  ) ; 
+                        LIST . Add ( X , LISTITEM[ X ] .ToString() ) ; 
                         } 
                     
                     __context__.SourceCodeLine = 151;
@@ -80,9 +80,9 @@ namespace UserModule_ZENLETIX_CONFIG_ITEM_LIST_LITE
                 ITEM.OnStateUpdate  += new ListValueEventHandler ( ONSTATEUPDATE ) ; } 
                 finally { g_criticalSection.Leave(); }; 
                 __context__.SourceCodeLine = 161;
-                ((Component)ITEM).SymbolID  = (string) ( GetSymbolInstanceName().ToString() )  ; 
+                ITEM.SymbolID  = GetSymbolInstanceName().ToString() ; 
                 __context__.SourceCodeLine = 162;
-                ITEM . Configure ( (ushort)( PROCESSORID.Value ), (string)( UNIQUEID.ToString() ), (ushort)( CATEGORY.Value ), (string)( DESCRIPTION.ToString() ), (ushort)( DEFAULTINDEX.Value ), (StringList)LIST) ; 
+                ITEM . Configure ( PROCESSORID.Value, UNIQUEID.ToString(), CATEGORY.Value, DESCRIPTION.ToString(), DEFAULTINDEX.Value, LIST) ; 
                 
                 
                 

@@ -82,7 +82,7 @@ namespace UserModule_ZENLETIX_CONFIG_ITEM_SIGNED_INTEGER_LITE
                 }
                 
             __context__.SourceCodeLine = 158;
-            ((ZENLETIX.ConfigurationSuiteLite.Library.Components.Component)ITEM).SymbolID = GetSymbolInstanceName ( ) .ToString ( ) ; 
+            ITEM.SymbolID = GetSymbolInstanceName ( ) .ToString ( ) ; 
             __context__.SourceCodeLine = 159;
             ITEM . Configure (PROCESSORID  .Value, UNIQUEID  .ToString ( ), CATEGORY  .Value, DESCRIPTION  .ToString ( ), DEFAULTVALUE  .Value, MINVALUE  .Value, MAXVALUE  .Value) ; 
             
@@ -157,10 +157,10 @@ namespace UserModule_ZENLETIX_CONFIG_ITEM_SIGNED_INTEGER_LITE
             { 
             if ( (obj == null) ) 
                 {
-                return (int)( 1 ) ;
+                return 1 ;
                 }
                 
-            return (int)( 0 ) ; 
+            return 0 ; 
             
             }
             

@@ -150,8 +150,7 @@ namespace UserModule_ZENLETIX_CONFIG_PROCESSOR_LITE
             { 
             ushort __FN_FCV_i__ = 0;
             
-            // The list is cast to Dictionary<UInt16, String> when it is filled, keyed by category
-            // slot number.
+            // The list is keyed by category slot number.
             StringList __STRLI_Categories = new StringList();
             
             
@@ -175,7 +174,7 @@ namespace UserModule_ZENLETIX_CONFIG_PROCESSOR_LITE
                         if ( Functions.TestForTrue  ( ( Functions.BoolToInt (Functions.Length( CATEGORY[ __FN_FCV_i__ ] ) > 0))  ) ) 
                             { 
                             __context__.SourceCodeLine = 165;
-                            ((Dictionary< UInt16, String >)__STRLI_Categories ) . Add( __FN_FCV_i__, CATEGORY [ __FN_FCV_i__ ].ToString()) ; 
+                            __STRLI_Categories . Add( __FN_FCV_i__, CATEGORY [ __FN_FCV_i__ ].ToString()) ; 
                             } 
                         
                         __context__.SourceCodeLine = 162;
@@ -226,10 +225,10 @@ namespace UserModule_ZENLETIX_CONFIG_PROCESSOR_LITE
                 __context__.SourceCodeLine = 180;
                 // Configure runs only after all four handlers are attached, so ready, busy, debug
                 // and category events raised during configuration reach the outputs.
-                PROCESSOR . Configure ( (ushort)( PROCESSORID .Value ), FILEPATH .ToString(), CWSROOT .ToString(), __STRLI_Categories) ; 
+                PROCESSOR . Configure ( PROCESSORID .Value, FILEPATH .ToString(), CWSROOT .ToString(), __STRLI_Categories) ; 
                 __context__.SourceCodeLine = 181;
                 // The value update type is passed after Configure.
-                PROCESSOR . SetValueUpdateType ( (ushort)( VALUEUPDATETYPE.Value )) ; 
+                PROCESSOR . SetValueUpdateType ( VALUEUPDATETYPE.Value ) ; 
                 
                 
             }
