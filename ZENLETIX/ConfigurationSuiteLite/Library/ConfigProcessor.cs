@@ -309,7 +309,7 @@ namespace ZENLETIX.ConfigurationSuiteLite.Library
 
         #endregion
 
-        #region ICWS Interface
+        #region IWebConfigListener Interface
 
         ConfigTemplate IWebConfigListener.GetData()
         {
@@ -324,8 +324,8 @@ namespace ZENLETIX.ConfigurationSuiteLite.Library
         void IWebConfigListener.UpdateItem(WebConfigItem item)
         {
             // Each web change goes to every component, and the components filter on the item.
-            foreach (var cat in myComponents)
-                cat.UpdateItem(item);
+            foreach (var com in myComponents)
+                com.UpdateItem(item);
         }
 
         bool IWebConfigListener.IsPremium()

@@ -3,7 +3,8 @@ using System;
 using ZENLETIX.ConfigurationSuiteLite.Library.Registration;
 using System.Text.RegularExpressions;
 
-namespace ZENLETIX { namespace ConfigurationSuiteLite { namespace Library { namespace Components {
+namespace ZENLETIX.ConfigurationSuiteLite.Library.Components
+{
     /// <summary>
     /// Base for configurable parts; subclasses supply State, whose Id is the registry key, and the
     /// refresh and update logic.
@@ -74,4 +75,4 @@ namespace ZENLETIX { namespace ConfigurationSuiteLite { namespace Library { name
 
         public abstract void UpdateItem(AlvaTia.Data.ConfigItem item);
     }
-}}}}
+}

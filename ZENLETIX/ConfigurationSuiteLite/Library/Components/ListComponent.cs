@@ -97,11 +97,8 @@ namespace ZENLETIX.ConfigurationSuiteLite.Library.Components
         {
             if (this.State.Id == item.Id && item is ConfigListItem)
             {
-                if (this.State.Id == item.Id && item is ConfigListItem)
-                {
-                    ((ConfigListItem)this.State).Value = ((ConfigListItem)item).Value;
-                    Refresh();
-                }
+                ((ConfigListItem)this.State).Value = ((ConfigListItem)item).Value;
+                Refresh();
             }
         }
     }

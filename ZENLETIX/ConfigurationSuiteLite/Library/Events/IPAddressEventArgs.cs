@@ -1,5 +1,11 @@
-using System; using Crestron.SimplSharp; using Crestron.SimplSharpPro; using Crestron.SimplSharpPro.Diagnostics; namespace ZENLETIX { namespace ConfigurationSuiteLite { namespace Library { namespace Events {
-    #region ipaddressendventargs
+using System;
+using Crestron.SimplSharp;
+using Crestron.SimplSharpPro;
+using Crestron.SimplSharpPro.Diagnostics;
+
+namespace ZENLETIX.ConfigurationSuiteLite.Library.Events
+{
+    #region IPAddressEventArgs
 
     /// <summary>
     /// Carries an address and port for an event; the parameterless form gives an empty address and
@@ -29,4 +35,4 @@ using System; using Crestron.SimplSharp; using Crestron.SimplSharpPro; using Cre
     }
 
     #endregion
-}}}}
+}

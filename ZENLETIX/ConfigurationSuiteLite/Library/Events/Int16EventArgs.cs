@@ -19,7 +19,7 @@ namespace ZENLETIX {
                     {
                         // The parameterless form uses Int16.MinValue, the lowest value, rather
                         // than 0.
-                        Payload = -32768;
+                        Payload = Int16.MinValue;
                     }
 
                     public Int16EventArgs(Int16 payload)
