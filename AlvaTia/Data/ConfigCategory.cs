@@ -49,8 +49,6 @@ namespace AlvaTia.Data
 
         public override bool IsValueSet()
         {
-            bool ret = true;
-
             foreach (var item in this._ItemList)
             {
                 if (!item.IsValueSet())
@@ -59,7 +57,7 @@ namespace AlvaTia.Data
                 }
             }
 
-            return (ret);
+            return true;
         }
 
         #endregion Public Methods

@@ -21,7 +21,6 @@ namespace AlvaTia.Data
             this.CustomerName = string.Empty;
             this.BuildingName = string.Empty;
             this.RoomName = string.Empty;
-            this.Programmer = string.Empty;
             // Local time. LastModifiedDate and LastDownloaded stay at DateTime.MinValue until
             // assigned.
             this.CreationDate = DateTime.Now;

@@ -73,24 +73,20 @@ namespace AlvaTia.Data
             {
                 // Each item copies itself through its own override, which leaves out values
                 // entered in a project. The cast throws if an override returns another type.
-                ConfigCategory temp = (ConfigCategory)cc.CreateCopy();
-                ret.CategoryList.Add(temp);
+                ret.CategoryList.Add((ConfigCategory)cc.CreateCopy());
             }
             foreach (ConfigProgram cprog in this.Programs.ProgramList)
             {
-                ConfigProgram temp = (ConfigProgram)cprog.CreateCopy();
-                ret.Programs.ProgramList.Add(temp);
+                ret.Programs.ProgramList.Add((ConfigProgram)cprog.CreateCopy());
             }
-            foreach (ConfigSettings cprog in this.Programs.Settings)
+            foreach (ConfigSettings csetting in this.Programs.Settings)
             {
-                ConfigSettings temp = (ConfigSettings)cprog.CreateCopy();
-                ret.Programs.Settings.Add(temp);
+                ret.Programs.Settings.Add((ConfigSettings)csetting.CreateCopy());
             }
 
             foreach (ConfigPanel cpanel in this.Panels.PanelList)
             {
-                ConfigPanel temp = (ConfigPanel)cpanel.CreateCopy();
-                ret.Panels.PanelList.Add(temp);
+                ret.Panels.PanelList.Add((ConfigPanel)cpanel.CreateCopy());
             }
 
             return ret;

@@ -6,12 +6,10 @@ namespace AlvaTia.Json
     {
         public static JsonSerializerSettings Create()
         {
-            JsonSerializerSettings ret = new JsonSerializerSettings()
+            return new JsonSerializerSettings()
             {
                 TypeNameHandling = TypeNameHandling.Auto
             };
-
-            return (ret);
         }
     }
 }

@@ -6,10 +6,7 @@ namespace AlvaTia.Json
     {
         public static JsonSerializerSettings Create()
         {
-            JsonSerializerSettings jsonConfigSerializerSettings;
-
-            jsonConfigSerializerSettings = new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.Auto };
-            return jsonConfigSerializerSettings;
+            return new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.Auto };
         }
     }
 }
