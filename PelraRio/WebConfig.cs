@@ -81,7 +81,6 @@ namespace PelraRio
 
                 HttpCwsRoute route;
 
-                route = null;
                 route = new HttpCwsRoute("webconfig");
                 route.Name = "webconfig";
                 server.AddRoute(route);
@@ -240,9 +239,7 @@ namespace PelraRio
 
                                                     if (user != null)
                                                     {
-                                                        string pw = user.password;
-
-                                                        if (pw == item.password)
+                                                        if (user.password == item.password)
                                                         {
                                                             response.Success = true;
                                                             response.ErrorMessage = string.Empty;
@@ -353,7 +350,7 @@ namespace PelraRio
                             }
                             else
                             {
-                                throw new Exception(string.Format("No Content Found"));
+                                throw new Exception("No Content Found");
                             }
                         }
                     }
