@@ -30,7 +30,7 @@ namespace ZENLETIX.Tests
         }
 
         [Fact]
-        public void Job15_OneProcessorAndThirtyComponentsAtMost()
+        public void OneProcessorAndThirtyComponentsAtMost()
         {
             var components = Enumerable.Range(0, 31).Select(i => Text(60, "c" + i)).ToList();
             var first = Processor(60);
@@ -70,7 +70,7 @@ namespace ZENLETIX.Tests
         }
 
         [Fact]
-        public void Job16_PositionComesFromTheSymbolName()
+        public void PositionComesFromTheSymbolName()
         {
             Assert.Equal(112, new BooleanComponent { SymbolID = "S-1.12" }.Position);
             Assert.Equal(long.MinValue, new BooleanComponent { SymbolID = "Processor" }.Position);

@@ -44,7 +44,7 @@ namespace ZENLETIX.Tests
         }
 
         [Fact]
-        public void Job17_PublishingCopiesTheTemplateWithoutEnteredValues()
+        public void PublishingCopiesTheTemplateWithoutEnteredValues()
         {
             var template = new ConfigTemplate();
             var category = new ConfigCategory(0) { Description = "Room" };

@@ -41,7 +41,7 @@ namespace ZENLETIX.Tests
         }
 
         [Fact]
-        public void Job1_StartLoadsDefaultsWritesTheFileAndInitializes()
+        public void StartLoadsDefaultsWritesTheFileAndInitializes()
         {
             Assert.Equal(new[] { "0", "1", "0" }, Changes("S-1", "BUSY"));
             Assert.Equal("1", Changes("S-1", "INITIALIZED").Last());
@@ -55,7 +55,7 @@ namespace ZENLETIX.Tests
         }
 
         [Fact]
-        public void Job3_EachItemModuleOutputFollowsItsSetting()
+        public void EachItemModuleOutputFollowsItsSetting()
         {
             Assert.Equal(new[] { "1", "B" }, new[] { Changes("S-2.5", "SELECTEDINDEX")[0], Changes("S-2.5", "SELECTEDVALUE")[0] });
 
@@ -71,7 +71,7 @@ namespace ZENLETIX.Tests
         }
 
         [Fact]
-        public void Job4_StringComponentsGiveTheirText()
+        public void StringComponentsGiveTheirText()
         {
             lock (rig.Texts) Assert.Equal(new[] { "name=Room", "note=Hello" }, rig.Texts.Take(2).OrderBy(t => t));
             var name = Item("name");
@@ -83,7 +83,7 @@ namespace ZENLETIX.Tests
         }
 
         [Fact]
-        public void Job6_DebugTracesOnlyWhileHigh()
+        public void DebugTracesOnlyWhileHigh()
         {
             Assert.Contains("Config(Config)[IProcess.RegistrationFinished: 7]", Output.Since(rig.StartMark));
             try
@@ -103,7 +103,7 @@ namespace ZENLETIX.Tests
         }
 
         [Fact]
-        public void Job8_ThePageListsEachCategoryAndSettingWithItsValue()
+        public void ThePageListsEachCategoryAndSettingWithItsValue()
         {
             Assert.Contains("webconfig/data", Rig.Get(""));
 
@@ -122,7 +122,7 @@ namespace ZENLETIX.Tests
         }
 
         [Fact]
-        public void Job9_DataGivesTheTemplateUsersAndSettings()
+        public void DataGivesTheTemplateUsersAndSettings()
         {
             System.IO.File.WriteAllText(rig.File("User/auth.json"), "{\"entries\":[{\"username\":\"tech\",\"password\":\"x\",\"administrator\":false}]}");
             var data = Rig.Data();
@@ -134,7 +134,7 @@ namespace ZENLETIX.Tests
         }
 
         [Fact]
-        public void Job10_UpdateChangesTheSettingAndItsOutput()
+        public void UpdateChangesTheSettingAndItsOutput()
         {
             Assert.True((bool)Rig.Post("/update", new { Id = "flag", Value = false })["Success"]);
             Assert.Equal((ushort)0, rig.Out("S-2.1", "VALUE"));
@@ -154,7 +154,7 @@ namespace ZENLETIX.Tests
         }
 
         [Fact]
-        public void Job11_SubmitAppliesEveryItemThenPulsesItsCategory()
+        public void SubmitAppliesEveryItemThenPulsesItsCategory()
         {
             int before = Changes("S-1", "CATEGORYSUBMITTED[2]").Length;
             var items = new object[] { new { Id = "count", Value = 66 }, new { Id = "offset", Value = -3 } };
@@ -167,7 +167,7 @@ namespace ZENLETIX.Tests
         }
 
         [Fact]
-        public void Job12_SaveWritesTheCurrentValues()
+        public void SaveWritesTheCurrentValues()
         {
             Rig.Post("/update", new { Id = "count", Value = 77 });
             Assert.True((bool)JObject.Parse(Rig.Get("/save"))["Success"]);
@@ -176,7 +176,7 @@ namespace ZENLETIX.Tests
         }
 
         [Fact]
-        public void Job13_UsersAreSavedAndAccessChecksThePassword()
+        public void UsersAreSavedAndAccessChecksThePassword()
         {
             var users = new { entries = new[] { new { username = "admin", password = "secret", administrator = true } } };
             Assert.True((bool)Rig.Post("/users", users)["Success"]);
@@ -197,7 +197,7 @@ namespace ZENLETIX.Tests
         }
 
         [Fact]
-        public void Job14_RefusalsAnswerAnErrorAndChangeNothing()
+        public void RefusalsAnswerAnErrorAndChangeNothing()
         {
             int mark = Output.Mark();
             Assert.Equal("No Content Found", (string)Rig.Send(HttpMethod.Post, "/update", "")["ErrorMessage"]);
@@ -250,7 +250,7 @@ namespace ZENLETIX.Tests
         }
 
         [Fact]
-        public void Job2_SavedValuesComeBack()
+        public void SavedValuesComeBack()
         {
             Assert.Equal((ushort)0, rig.Out("S-2.1", "VALUE"));
             Assert.Equal((ushort)7, rig.Out("S-2.2", "VALUE"));
@@ -263,7 +263,7 @@ namespace ZENLETIX.Tests
         }
 
         [Fact]
-        public void Job5_EmptySlotsAreSkippedAndKeysKeepSlotNumbers()
+        public void EmptySlotsAreSkippedAndKeysKeepSlotNumbers()
         {
             var categories = Rig.Data()["template"]["CategoryList"];
             Assert.Equal(new[] { "1", "3" }, categories.Select(c => (string)c["Id"]));
@@ -286,7 +286,7 @@ namespace ZENLETIX.Tests
         }
 
         [Fact]
-        public void Job7_StoppingUnregistersEverythingAndClosesTheWebService()
+        public void StoppingUnregistersEverythingAndClosesTheWebService()
         {
             using (var rig = new Rig(new[] { "Room" }, false).Start())
             {
