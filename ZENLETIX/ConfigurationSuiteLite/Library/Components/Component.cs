@@ -41,11 +41,10 @@ namespace ZENLETIX.ConfigurationSuiteLite.Library.Components
                 Match idmatch = Regex.Match(SymbolID, @"S-(?<nums>[0-9.]+)");
                 if (idmatch.Success)
                 {
-                    string arr = idmatch.Groups["nums"].Value.Replace(".", "");
+                    string digits = idmatch.Groups["nums"].Value.Replace(".", "");
                     // A long run of digits can go past the Int64 range, and Parse then throws; a
                     // null SymbolID also throws in Regex.Match.
-                    Int64 idnum = Int64.Parse(arr);
-                    return idnum;
+                    return Int64.Parse(digits);
                 }
                 else return Int64.MinValue;
             }
