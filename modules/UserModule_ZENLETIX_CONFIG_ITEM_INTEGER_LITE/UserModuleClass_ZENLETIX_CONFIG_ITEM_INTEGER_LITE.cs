@@ -4,7 +4,6 @@ namespace UserModule_ZENLETIX_CONFIG_ITEM_INTEGER_LITE
     using Crestron.Logos.SplusLibrary;
     using System;
     using Crestron.SimplSharp;
-    using ZENLETIX.ConfigurationSuiteLite.Library.Components;
 
 	public class UserModuleClass_ZENLETIX_CONFIG_ITEM_INTEGER_LITE : SplusObject
 	{

@@ -3,7 +3,6 @@ using Crestron.SimplSharp;                          	// For Basic SIMPL# Classes
 using ZENLETIX.ConfigurationSuiteLite.Library.Events;     // For ZENLETIX Configuration Suite
 using ZENLETIX.ConfigurationSuiteLite.Library;            // For ZENLETIX Configuration Suite
 using ZENLETIX.ConfigurationSuiteLite.Library.Model;      // For ZENLETIX Configuration Suite
-using System.Collections.Generic;
 using Crestron.Logos.SplusObjects;
 using Crestron.Logos.SplusLibrary;
 
